@@ -50,6 +50,7 @@ public class th_player : MonoBehaviour
         // Health is a fraction: 100 / 100 gives 1. Damage passed to take_dammage uses the same
         // scale, and cover regen stops at 0.5.
         current_health = total_health / 100;
+        gun_machine_MOD = game_manager.active_mg;
     
 
     }
