@@ -27,12 +27,7 @@ public static class kit
 
     public static Text text(string name, GameObject parent) => ui<Text>(name, parent);
 
-    public static Button button(string name, GameObject parent)
-    {
-        Button b = ui<Button>(name, parent);
-        b.gameObject.AddComponent<Image>();
-        return b;
-    }
+    public static Button button(string name, GameObject parent) => ui<Button>(name, parent);
 
     public static T[] many<T>(int count, Func<int, T> make) => Enumerable.Range(0, count).Select(make).ToArray();
 
