@@ -43,6 +43,27 @@ public abstract class game_test : IDisposable
     /// <summary>Starts the program on this test's saved progress, as the README's command does.</summary>
     protected void start() => host.start(prefs);
 
+    /// <summary>Starts the program and a level from the menu, the first-run panels already passed.</summary>
+    protected void start_level(int season, int level, int waves, bool tutorial_seen = true)
+    {
+        PlayerPrefs.SetInt("active gh", 1);
+        if (tutorial_seen) PlayerPrefs.SetInt("help", 2);
+        PlayerPrefs.Save();
+        start();
+        run("press menu_ui.level " + level, "press menu_ui.wave " + waves, "press menu_ui.unlock " + (level + 1),
+            "press menu_ui.seasson " + season);
+    }
+
+    /// <summary>Runs frames until done holds, failing after seconds of game time.</summary>
+    protected static void until(Func<bool> done, float seconds = 60)
+    {
+        for (float t = 0; !done(); t += host.frame)
+        {
+            Assert.True(t < seconds, "timed out");
+            Engine.Step(host.frame);
+        }
+    }
+
     protected static void run(params string[] commands)
     {
         foreach (string c in commands) host.run(c);

@@ -79,9 +79,8 @@ namespace UnityEngine
         {
             if (!has_path) return;
             Vector3 to = destination - transform.position;
-            float step = Math.Min(speed * Time.deltaTime, to.magnitude - stoppingDistance);
-            if (step <= 0) return;
-            transform.position += to.normalized * step;
+            if (to.magnitude <= stoppingDistance) return;
+            transform.position += to.normalized * Math.Min(speed * Time.deltaTime, to.magnitude);
             transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
         }
     }

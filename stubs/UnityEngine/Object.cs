@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         internal bool destroyed;
 
         public override string ToString() => name;
@@ -171,6 +171,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -271,6 +272,8 @@ namespace UnityEngine
             parent_transform = parent;
             parent?.children.Add(this);
         }
+
+        public Transform Find(string name) => children.Find(c => c.name == name);
 
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
     }
