@@ -51,6 +51,21 @@ public class menu_jobs : game_test
         Assert.False(menu.music_btn[0].interactable);
         Assert.True(menu.music_obj.activeSelf);
         Assert.Equal(1, menu.audio_m.volume);
+        run("press menu_ui.MUSIC 1", "press menu_ui.seasson 1");
+        Assert.False(named("music").activeSelf);
+    }
+
+    [Fact]
+    public void rewards_are_only_raised_and_shown_in_the_level_until_closed()
+    {
+        start();
+        run("press menu_ui.unlock_gun 2", "press menu_ui.unlock_gun 1", "press menu_ui.unlock_friend 1",
+            "press menu_ui.unlock_friend 0", "press menu_ui.seasson 1");
+        Assert.Equal((2, 1), (PlayerPrefs.GetInt("gun_reward"), PlayerPrefs.GetInt("friends")));
+        Assert.True(active("new gun panel") && active("new friend panel") && active("gun icon 2") && !active("gun icon 0"));
+        Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(find<UI>().gun_lock, l => l.activeSelf));
+        run("press UI.new_gun_panel", "press UI.new_friend");
+        Assert.False(active("new gun panel") || active("new friend panel"));
     }
 
     [Fact]

@@ -20,17 +20,4 @@ public class progress_rules : game_test
         Assert.Equal(11f, PlayerPrefs.GetFloat("xpxp"));
         Assert.Equal(3, PlayerPrefs.GetInt("lvlv"));
     }
-
-    [Fact]
-    public void rewards_are_only_raised()
-    {
-        menu_ui menu = new GameObject("menu").AddComponent<menu_ui>();
-        menu.unlock_gun(2);
-        menu.unlock_gun(1);
-        menu.unlock_friend(1);
-        menu.unlock_friend(0);
-        Assert.Equal(2, PlayerPrefs.GetInt("gun_reward"));
-        Assert.Equal(1, PlayerPrefs.GetInt("friends"));
-        Assert.True(UI.active_gua && UI.active_new_f);
-    }
 }
