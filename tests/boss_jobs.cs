@@ -60,7 +60,7 @@ public class boss_jobs : game_test
         start_level(2, 2, 1);
         run("wait 15");
         Assert.Equal(1, enemy_generator.current_boss);
-        Assert.Single(Engine.objects.Where(o => o.GetComponent<enemy_soldier>() != null));
+        Assert.Single(Engine.objects, o => o.GetComponent<enemy_soldier>() != null);
     }
 
     [Fact]
