@@ -5,9 +5,6 @@ using Xunit;
 /// <summary>The bosses, the ally, the player's damage and death, and machine-gun mode.</summary>
 public class boss_jobs : game_test
 {
-    static th_player player => find<th_player>();
-    static bool active(string name) => Engine.objects.Any(o => o.name == name && o.activeInHierarchy);
-
     static TANK tank_arrives()
     {
         until(() => find<TANK>() != null, 5);

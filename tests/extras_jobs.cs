@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>Pause and time keys, the camera rig, the fade, the marker, the compass and the small components.</summary>
 public class extras_jobs : game_test
 {
-    static th_player player => find<th_player>();
     static GameObject thing(string name, string tag, Vector3 at, float radius)
     {
         GameObject o = kit.world(name, tag, at);

@@ -71,6 +71,10 @@ public abstract class game_test : IDisposable
 
     protected static T find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
+    protected static th_player player => find<th_player>();
+
+    protected static bool active(string name) => Engine.objects.Any(o => o.name == name && o.activeInHierarchy);
+
     protected static GameObject named(string name) => Engine.objects.First(o => o.name == name);
 
     public void Dispose() => File.Delete(prefs);

@@ -7,9 +7,7 @@ using Xunit;
 public class level_jobs : game_test
 {
     static auto_fire gun => find<auto_fire>();
-    static th_player player => find<th_player>();
     static UI ui => find<UI>();
-    static bool active(string name) => Engine.objects.Any(o => o.name == name && o.activeInHierarchy);
     static enemy_soldier[] soldiers => Engine.objects.Select(o => o.GetComponent<enemy_soldier>()).Where(s => s != null).ToArray();
 
     [Fact]

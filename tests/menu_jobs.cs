@@ -7,8 +7,6 @@ public class menu_jobs : game_test
 {
     menu_ui menu => find<menu_ui>();
 
-    static bool active(string name) => named(name).activeInHierarchy;
-
     [Fact]
     public void progress_is_shown_from_saved_progress_and_the_first_run_stores_level_1()
     {
