@@ -16,11 +16,12 @@ public class Fading : MonoBehaviour
 	private int fadedir =-1; // the direction to fade: in = -1 or out = 1 
 
 /// <summary>
-/// OnGUI can run several times per frame, so the alpha step is applied once per GUI event.
+/// OnGUI can run several times per frame, so the alpha steps only on the repaint event, once a frame.
 /// </summary>
 void OnGUI(){ 
 		// fade out/in the alpha
-		alpha += fadedir * fadespeed * Time.deltaTime;  
+		if (Event.current.type == EventType.Repaint)
+			alpha += fadedir * fadespeed * Time.deltaTime;  
 		// -1.0 to 1.0 is the full interval (see 'fadedir' value comment)
 		alpha = Mathf.Clamp01(alpha);   
 		// force (clamp) the number between 0 and 1 because GUI.color uses alpha values between 0 and 1

@@ -75,7 +75,7 @@ public class TANK : MonoBehaviour {
     }
     void start_s()
     {
-        StartCoroutine(start_sound());
+        StartCoroutine("start_sound");
     }
     private void move()
     {//移動功能
@@ -88,9 +88,13 @@ public class TANK : MonoBehaviour {
         }
         else
         {
-            speed = 0;
-            StartCoroutine(stop_sound());
-            StopCoroutine(start_sound());
+            // On arrival the engine sound fades out once; speed stays 0 from then on.
+            if (speed > 0)
+            {
+                speed = 0;
+                StartCoroutine(stop_sound());
+                StopCoroutine("start_sound");
+            }
             fire();
         }
     }

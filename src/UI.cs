@@ -132,6 +132,7 @@ public class UI : MonoBehaviour {
     int next_h;
 
     private bool is_hide;
+    private bool is_won;
 
     IEnumerator hide_wave() {
         text_icons[0].gameObject.SetActive(true);
@@ -316,10 +317,12 @@ public class UI : MonoBehaviour {
             gameplay_ui.gameObject.SetActive(false);
         }
 
-        // finish_level takes priority over rest. While it stays true, a win_panel coroutine starts
-        // on every frame.
+        // finish_level takes priority over rest. The win panel is started once while it stays true.
         if (enemy_generator.finish_level) {
-            StartCoroutine(win_panel());
+            if (!is_won) {
+                is_won = true;
+                StartCoroutine(win_panel());
+            }
             text_icons[0].SetActive(false);
             text_icons[1].SetActive(false);
         }

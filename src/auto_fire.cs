@@ -227,9 +227,9 @@ public class auto_fire : MonoBehaviour
         cross_color();
 
         RaycastHit hit;
-        if(Physics.Raycast (ray_position.transform.position, ray_position.transform.forward, out hit, fire_direction) && !th_player.is_death)
+        if(!th_player.is_death)
         {
-            if (ControlFreak2.CF2Input.GetButton("Fire1"))
+            if (ControlFreak2.CF2Input.GetButton("Fire1") && Physics.Raycast (ray_position.transform.position, ray_position.transform.forward, out hit, fire_direction))
             {
                 is_fire = true;
                 if(can_fire)
@@ -306,7 +306,7 @@ public class auto_fire : MonoBehaviour
                 }
             } else
             {
-                // Releasing Fire1 clears the animation, shake, flash and traces.
+                // Releasing Fire1, or aiming at nothing, clears the animation, shake, flash and traces.
                 th_player.anim.SetBool("fire", false);
                 camera_shaker.start_shake = false;
                 is_fire = false;
@@ -427,9 +427,9 @@ public class auto_fire : MonoBehaviour
         cross_color();
 
         RaycastHit hit;
-        if(Physics.Raycast (ray_position.transform.position, ray_position.transform.forward, out hit, fire_direction) && !th_player.is_death)
+        if(!th_player.is_death)
         {
-			if (ControlFreak2.CF2Input.GetButton("Fire1"))
+			if (ControlFreak2.CF2Input.GetButton("Fire1") && Physics.Raycast (ray_position.transform.position, ray_position.transform.forward, out hit, fire_direction))
             {
                 
 				is_fire   = true;
@@ -502,7 +502,7 @@ public class auto_fire : MonoBehaviour
         }
         else
         {
-            // Reached only when the aim ray hits nothing.
+            // Reached when Fire1 is released or the aim ray hits nothing.
             is_fire = false;
                 muzzle_flash.gameObject.SetActive(false);
                 trace[0].gameObject.SetActive(false);

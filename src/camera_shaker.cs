@@ -31,6 +31,7 @@ public class camera_shaker : MonoBehaviour {
         } else 
         {
             should_shake = false;
+            camera.localPosition = Vector3.zero;
         }
         
 
@@ -40,12 +41,13 @@ public class camera_shaker : MonoBehaviour {
             {
                 // Picks a fresh offset every frame, up to 0.7 units with the default power.
                 camera.localPosition = Random.insideUnitSphere * power;
+                duration -= Time.deltaTime * slow_down_amount;
 
             } else
             {
                 should_shake     = false;
                 duration         = initial_duration;
-                camera.localPosition = Random.insideUnitSphere * power;
+                camera.localPosition = Vector3.zero;
             }
         }
 

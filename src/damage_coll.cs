@@ -38,4 +38,12 @@ public class damage_coll : MonoBehaviour {
 
 
 	}
+
+    public void OnTriggerExit(Collider other)
+    {
+        // The enemy leaving the volume hides the overlay again.
+        if (other.CompareTag("enemy")) {
+            trigger = false;
+        }
+    }
 }

@@ -37,6 +37,7 @@ public class enemy_generator : MonoBehaviour {
 	private UI ui_script;
 	private int a;
 	public static bool finish_level;
+	bool xp_counted;
 	public static bool rest;
 	/// <summary>
 	/// Resets the per-wave counters first, so the 6 second pause starts from a clean wave and rest
@@ -730,10 +731,10 @@ public class enemy_generator : MonoBehaviour {
 	}
 	void Update()
 	{
-		// Stays true after the level ends, so a new xp_system coroutine is started on every
-		// following frame.
-		if (finish_level)
+		// finish_level stays true after the level ends; the experience is counted once.
+		if (finish_level && !xp_counted)
 		{
+			xp_counted = true;
 			StartCoroutine(ui_script.xp_system());
 		}
 		// Checked before new_generator, so a wave that has just reached its target starts resting
@@ -784,14 +785,15 @@ public class enemy_generator : MonoBehaviour {
 						if (a > 1) {
 							a = 0;
 						}
-						// The position and rotation come from two separate random picks, so a
-						// soldier can face along a different spawn point's rotation.
-						Instantiate (enemy2 [a], g_position [Random.Range (0, g_position.Length)].transform.position,
-							g_position [Random.Range (0, g_position.Length)].transform.rotation);
+						// The position and rotation come from one random spawn point.
+						int g = Random.Range (0, g_position.Length);
+						Instantiate (enemy2 [a], g_position [g].transform.position,
+							g_position [g].transform.rotation);
 						g_limit++;
 					} else {
-						Instantiate (enemy, g_position [Random.Range (0, g_position.Length)].transform.position,
-							g_position [Random.Range (0, g_position.Length)].transform.rotation);
+						int g = Random.Range (0, g_position.Length);
+						Instantiate (enemy, g_position [g].transform.position,
+							g_position [g].transform.rotation);
 						g_limit++;
 					}
 				}

@@ -227,9 +227,8 @@ public class enemy_soldier : MonoBehaviour {
 			current_health -= i;
 			Debug.Log (current_health);
 		}
-		// A separate check from the one above, so damage reaching a soldier already at 0 or below
-		// calls death and counts the kill again.
-		if (current_health <= 0) {
+		// A soldier already dead is neither killed nor counted again.
+		if (current_health <= 0 && !is_death) {
 			death ();
 			enemy_generator.enemy_destroy+=1;
 			UI.enemy_die+=1;

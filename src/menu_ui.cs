@@ -138,7 +138,7 @@ public class menu_ui : MonoBehaviour
  
         if (PlayerPrefs.GetFloat("xpxp") >= total_xp - 25)
         {
-            total_xp = PlayerPrefs.GetInt("lvlv") * 25;
+            total_xp = PlayerPrefs.GetInt("lvlv", 1) * 25;
         }
         // The label's denominator is always recomputed, e.g. level 3 shows "40/75".
         total_text_help = PlayerPrefs.GetInt("lvlv") * 25;

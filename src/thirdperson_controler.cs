@@ -24,7 +24,7 @@ public class thirdperson_controler : MonoBehaviour
     {
         animator = GetComponent<Animator>();
         rb = GetComponent<Rigidbody>();
-        hit = GetComponent<RaycastHit>();
+        hit = new RaycastHit();
         agent = GetComponent<NavMeshAgent>();
     }
 

@@ -24,6 +24,9 @@ public class boss_jobs : game_test
         Assert.True(find<UI>().arrows[1].alpha > 0 && tank.muzzle.activeSelf && active("damage flash"));
 
         player.current_health = 100;
+        run("wait 3.5");
+        Assert.Equal(0.3f, tank.GetComponent<AudioSource>().volume);
+        Assert.Equal(0, coroutines(tank));
         run("press th_player.base_switch 2", "wait 1", "hold Fire1");
         until(() => tank.current_health < 1, 5);
         Assert.Equal(0.75f, tank.current_health, 3);

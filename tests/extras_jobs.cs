@@ -73,8 +73,10 @@ public class extras_jobs : game_test
 
         run("hold Fire1");
         Assert.True(camera_shaker.start_shake);
-        run("wait 0.1");
+        run("wait 0.02");
         Assert.InRange(holder.localPosition.magnitude, 0.0001f, 0.7f);
+        run("release Fire1", "wait 0.1");
+        Assert.Equal(Vector3.zero, holder.localPosition);
     }
 
     [Fact]
@@ -158,6 +160,8 @@ public class extras_jobs : game_test
         Assert.Equal(Vector3.zero, block.transform.position);
         Assert.Equal(2, player.GetComponent<Animator>().GetFloat("movment"));
         Assert.NotNull(player.GetComponent<NavMeshAgent>());
+        Assert.NotNull(typeof(thirdperson_controler).GetField("agent", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(player.GetComponent<thirdperson_controler>()));
         var hit = (RaycastHit)typeof(thirdperson_controler).GetField("hit", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(player.GetComponent<thirdperson_controler>());
         Assert.Equal("hills", hit.collider.name);

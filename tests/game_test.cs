@@ -77,5 +77,10 @@ public abstract class game_test : IDisposable
 
     protected static GameObject named(string name) => Engine.objects.First(o => o.name == name);
 
+    /// <summary>How many coroutines that owner started are still running.</summary>
+    protected static int coroutines(MonoBehaviour owner) =>
+        ((System.Collections.IList)typeof(Engine).GetField("routines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+        .Cast<object>().Count(r => r.GetType().GetField("owner").GetValue(r) == owner);
+
     public void Dispose() => File.Delete(prefs);
 }

@@ -27,6 +27,7 @@ public class level_jobs : game_test
         Assert.Equal(2, enemy_generator.waves);
         until(() => enemy_generator.finish_level, 120);
         run("wait 1");
+        Assert.Equal(0, coroutines(find<enemy_generator>()));
         Assert.True(active("win panel") && !active("gameplay"));
         Assert.Equal(3, PlayerPrefs.GetInt("level_reached"));
         Assert.False(UI.again_level);
@@ -50,6 +51,12 @@ public class level_jobs : game_test
         Assert.InRange(gun.ammo, 24, 26);
         run("release Fire1");
         Assert.False(gun.muzzle_flash.activeSelf || camera_shaker.start_shake);
+
+        run("wait 0.2", "hold Fire1");
+        Assert.True(gun.muzzle_flash.activeSelf && camera_shaker.start_shake);
+        find<camera_follow>().rotX = 80;
+        run("wait 0.1");
+        Assert.False(gun.muzzle_flash.activeSelf || gun.trace[0].activeSelf || camera_shaker.start_shake || th_player.anim.GetBool("fire"));
     }
 
     [Fact]
@@ -65,6 +72,12 @@ public class level_jobs : game_test
         Assert.Equal("11 / ∞", ui.ammo_text.text);
         run("wait 0.65");
         Assert.Equal(9, gun.ammo);
+
+        run("release Fire1", "wait 0.3", "hold Fire1");
+        Assert.True(gun.muzzle_flash.activeSelf && camera_shaker.start_shake);
+        find<camera_follow>().rotX = 80;
+        run("wait 0.1");
+        Assert.False(gun.muzzle_flash.activeSelf || camera_shaker.start_shake);
     }
 
     [Fact]
@@ -206,8 +219,12 @@ public class level_jobs : game_test
         until(() => follower.GetComponent<Animator>().GetBool("reload"), 10);
         Assert.Equal(10, follower.currnt_ammo);
 
+        int killed = UI.enemy_die;
         follower.take_dammage(1);
-        Assert.True(follower.is_death && follower.explode.activeSelf && UI.enemy_die == 1);
+        Assert.True(follower.is_death && follower.explode.activeSelf && UI.enemy_die == killed + 1);
+        int counted = enemy_generator.enemy_destroy;
+        follower.take_dammage(1);
+        Assert.Equal((killed + 1, counted), (UI.enemy_die, enemy_generator.enemy_destroy));
         run("wait 5.1");
         Assert.DoesNotContain(follower, soldiers);
     }

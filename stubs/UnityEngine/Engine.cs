@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop: it runs the loaded scene one frame at a time (Awake, Start,
-// physics, Update, coroutines and invokes, navigation, LateUpdate, UI fades, OnGUI, destroys and
-// scene loads). Step and Load are the host's part; everything else is what Unity does for scripts.
+// physics, Update, coroutines and invokes, navigation, LateUpdate, UI fades, OnGUI for each GUI
+// event, destroys and scene loads). Step and Load are the host's part; everything else is what
+// Unity does for scripts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ namespace UnityEngine
         internal static int pending_load = -1;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        class Routine { public MonoBehaviour owner; public IEnumerator body; public float wake; public int frame; }
+        class Routine { public MonoBehaviour owner; public IEnumerator body; public string name; public float wake; public int frame; }
         class Timer { public Component owner; public float at, repeat; public Action act; }
 
         /// <summary>Takes go and its children out of the scene: a prefab, found and run only once copied in.</summary>
@@ -78,7 +79,11 @@ namespace UnityEngine
             Each("LateUpdate");
             foreach (UI.Graphic g in Live<UI.Graphic>(false)) g.Fade();
             GUI.drawn.Clear();
-            Each("OnGUI");
+            foreach (EventType type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current = new Event { type = type };
+                Each("OnGUI");
+            }
             Input.down.Clear();
             ControlFreak2.CF2Input.clicked = false;
             foreach (Object o in doomed.ToList()) Remove(o);
@@ -155,9 +160,9 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine Run(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine Run(MonoBehaviour owner, IEnumerator body, string name = null)
         {
-            var r = new Routine { owner = owner, body = body };
+            var r = new Routine { owner = owner, body = body, name = name };
             Resume(r);
             return new Coroutine { routine = body };
         }
@@ -174,6 +179,8 @@ namespace UnityEngine
         }
 
         internal static void Stop(IEnumerator body) => routines.RemoveAll(r => r.body == body);
+
+        internal static void Stop(MonoBehaviour owner, string name) => routines.RemoveAll(r => r.owner == owner && r.name == name);
 
         internal static void After(Component owner, float delay, float repeat, Action act) =>
             timers.Add(new Timer { owner = owner, at = Time.time + delay, repeat = repeat, act = act });
@@ -269,7 +276,20 @@ namespace UnityEngine
         public static int depth;
         /// <summary>This frame's drawn textures with the colour each was drawn in, for the host to show.</summary>
         public static readonly List<(Texture texture, Color color)> drawn = new List<(Texture, Color)>();
-        public static void DrawTexture(Rect position, Texture image) => drawn.Add((image, color));
+        /// <summary>Draws only on the repaint event, as Unity's GUI does.</summary>
+        public static void DrawTexture(Rect position, Texture image)
+        {
+            if (Event.current.type == EventType.Repaint) drawn.Add((image, color));
+        }
+    }
+
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event that OnGUI is called for: each frame a layout event, then a repaint.</summary>
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
     }
 }
 

@@ -131,7 +131,13 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>()
+        {
+            if (!typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsInterface)
+                throw new ArgumentException("GetComponent requires that the requested component '" + typeof(T).Name +
+                    "' derives from MonoBehaviour or Component or is an interface.");
+            return components.OfType<T>().FirstOrDefault();
+        }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
@@ -203,6 +209,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(routine);
+
+        /// <summary>Starts this behaviour's coroutine method of that name; only this form can be stopped by name.</summary>
+        public Coroutine StartCoroutine(string methodName) => Engine.Run(this, (IEnumerator)GetType()
+            .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+
+        public void StopCoroutine(string methodName) => Engine.Stop(this, methodName);
 
         /// <summary>Calls the named method after time seconds, then every repeatRate seconds (0: once).</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
