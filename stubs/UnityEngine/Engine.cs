@@ -135,12 +135,19 @@ namespace UnityEngine
         /// <summary>Calls a method of target by name, private ones too, with an argument where it takes one.</summary>
         public static void Call(Component target, string name, object arg = null)
         {
-            var key = (target.GetType(), name);
-            if (!methods.TryGetValue(key, out MethodInfo m))
-                methods[key] = m = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = Method(target, name);
             if (m == null) return;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
             Guard(() => m.Invoke(target, args));
+        }
+
+        /// <summary>The method of target's class by that name, private ones too, or null.</summary>
+        internal static MethodInfo Method(Component target, string name)
+        {
+            var key = (target.GetType(), name);
+            if (!methods.TryGetValue(key, out MethodInfo m))
+                methods[key] = m = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return m;
         }
 
         /// <summary>Sends a message to every behaviour of go, as Unity's messages and animation events do.</summary>

@@ -211,8 +211,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(routine);
 
         /// <summary>Starts this behaviour's coroutine method of that name; only this form can be stopped by name.</summary>
-        public Coroutine StartCoroutine(string methodName) => Engine.Run(this, (IEnumerator)GetType()
-            .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+        public Coroutine StartCoroutine(string methodName) =>
+            Engine.Run(this, (IEnumerator)Engine.Method(this, methodName).Invoke(this, null), methodName);
 
         public void StopCoroutine(string methodName) => Engine.Stop(this, methodName);
 
